@@ -21,6 +21,7 @@ public class Trainer : MonoBehaviour
     /// </summary>
     private List<float> spawnSpeeds = new List<float>() { 5f, 4f, 3.5f, 3f, 2.7f, 2.5f, 2.2f, 1f, 0.8f };
     private bool stopSpawn;
+    private bool missionFailed;
 
     void Start()
     {
@@ -78,13 +79,18 @@ public class Trainer : MonoBehaviour
 
     private void MissionFailed(string addText = "")
     {
+        // A round fails and pays once, however many failures follow within the 3 s.
+        if (missionFailed)
+        {
+            return;
+        }
+        missionFailed = true;
         IngameHUD.Ins.ShowMissionFailed(addText);
         Invoker.invoke(() =>
         {
             MissionResultData.Ins.missionType = Constants.MissionType.ShootDummy;
             MissionResultData.Ins.dummyShoted = dummyShoted;
-            // Payout is made in the delayed callback. A second failure within the 3 s schedules
-            // another payout as well.
+            // Payout is made in the delayed callback.
             PlayerSave.Ins.AddDollar(Configurator.Ins.GetRewardDollarForShotDummy(dummyShoted));
             PlayerSave.Ins.Save();
             SceneManager.LoadScene("Menu");
@@ -97,9 +103,10 @@ public class Trainer : MonoBehaviour
         {
             return;
         }
-        // When every spawn point is busy the spawn chain stops and is not rescheduled.
+        // When every spawn point is busy, spawning tries again a second later.
         if (listNubs.Count == 0)
         {
+            Invoke("Spawn", 1f);
             return;
         }
         // Random.Range with integers excludes the upper bound, so types are 1–4 and type 2 is the

@@ -1,0 +1,6 @@
+public class Boosts
+{
+    public static readonly Boosts Ins = new Boosts();
+    public bool isInfinitedBullet;
+    public bool isNoReload;
+}

@@ -1,0 +1,5 @@
+public class InAppConfig
+{
+    public string storeAbstractID;
+    public int amount;
+}
