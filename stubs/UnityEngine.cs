@@ -39,7 +39,6 @@ namespace UnityEngine
         internal bool keep;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
         public bool activeInHierarchy => activeSelf && (transform.parent == null ? Engine.roots.Contains(this) : transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name = "GameObject")
@@ -174,7 +173,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     /// <summary>Kept as Euler angles: the game only turns objects about one axis at a time.</summary>
