@@ -134,9 +134,9 @@ public static class Host
             N(parent, name, component);
     }
 
-    private static T C<T>(Transform parent, string name, params Type[] components)
+    private static T C<T>(Transform parent, string name)
     {
-        return N(parent, name, components.Length > 0 ? components : new[] { typeof(T) }).GetComponent<T>();
+        return N(parent, name, typeof(T)).GetComponent<T>();
     }
 
     private static void Hide(Transform t)
