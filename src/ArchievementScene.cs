@@ -100,8 +100,8 @@ public class ArchievementScene : MonoBehaviour
         //Set Claim Button
         Button btnClaim = Utils.FindDeepChild(ar, "btnClaim").GetComponent<Button>();
 
-        // After three claims the button hides. The clamp above keeps the display on the last tier.
-        if (playerArchieve.claimedCount >= 3)
+        // After the fourth claim the button hides. The clamp above keeps the display on the last tier.
+        if (playerArchieve.claimedCount >= 4)
         {
             btnClaim.gameObject.SetActive(false);
             return;

@@ -60,15 +60,15 @@ public class GameUtils
         return saves[index];
     }
 
-    /// <summary>Three claims at most, as the screen hides the button after the third.</summary>
+    /// <summary>Four claims at most, one per tier, as the screen hides the button after the fourth.</summary>
     public bool IsArchievementCompleteAndNotClaimed(Configurator.ArchievementCfg cfg)
     {
         PlayerSave.ArchievementSave save = GetPlayerArchievement(cfg);
-        return save.claimedCount < 3 && save.process >= cfg.targets[save.claimedCount];
+        return save.claimedCount < 4 && save.process >= cfg.targets[save.claimedCount];
     }
 
     public bool IsArchievementClaimed(Configurator.ArchievementCfg cfg)
     {
-        return GetPlayerArchievement(cfg).claimedCount >= 3;
+        return GetPlayerArchievement(cfg).claimedCount >= 4;
     }
 }

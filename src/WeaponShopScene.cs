@@ -424,8 +424,8 @@ public class WeaponShopScene : MonoBehaviour
 
     public void VideoCallBack_Gun1()
     {
-        // Watch counts persist across sessions in PlayerPrefs. Video 2 of the Gun1 series sets
-        // videoFlag to 1; the count stops rising at 3.
+        // Watch counts persist across sessions in PlayerPrefs. Video 2 of the Gun1 series, or a
+        // later one after a restart, sets videoFlag to 1; the count stops rising at 3.
         if (PlayerPrefs.GetInt("Gun1", 0) < 3)
         {
             int count = PlayerPrefs.GetInt("Gun1", 0);
@@ -434,7 +434,7 @@ public class WeaponShopScene : MonoBehaviour
 
             GameUtils.refreshFlag = true;
 
-            if (PlayerPrefs.GetInt("Gun1", 0) == 2)
+            if (PlayerPrefs.GetInt("Gun1", 0) >= 2)
             {
                 GameUtils.refreshFlag = false;
                 videoFlag = 1;
@@ -446,7 +446,7 @@ public class WeaponShopScene : MonoBehaviour
 
     public void VideoCallBack_Gun2()
     {
-        // Same pattern for Gun2: video 4 sets videoFlag to 2, and the count stops at 5.
+        // Same pattern for Gun2: video 4 or a later one sets videoFlag to 2, and the count stops at 5.
         if (PlayerPrefs.GetInt("Gun2", 0) < 5)
         {
             int count = PlayerPrefs.GetInt("Gun2", 0);
@@ -456,7 +456,7 @@ public class WeaponShopScene : MonoBehaviour
 
             GameUtils.refreshFlag = true;
 
-            if (PlayerPrefs.GetInt("Gun2", 0) == 4)
+            if (PlayerPrefs.GetInt("Gun2", 0) >= 4)
             {
                 GameUtils.refreshFlag = false;
                 videoFlag = 2;

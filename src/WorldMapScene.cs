@@ -18,7 +18,7 @@ public class WorldMapScene : MonoBehaviour
         {
             processDailyLogin = false;
             // This is yesterday's day-of-year. Line 35 stores today's, so a stored 99 on day 100
-            // continues the streak, a smaller value resets it, and 100 (same day) changes nothing.
+            // continues the streak, 100 (same day) changes nothing, and any other value resets it.
             int currentDay = Utils.GetCurrentDayOfYear()-1;
             if (PlayerSave.Ins.lastLoginDay == currentDay)
             {
@@ -34,7 +34,7 @@ public class WorldMapScene : MonoBehaviour
                 // reset it is reachable only through btnDailyLogin.
                 DialogDailyBonus dailyLogin = DialogMan.Ins.CreateDialogDailyLogin();
             }
-            else if (PlayerSave.Ins.lastLoginDay < currentDay)
+            else if (PlayerSave.Ins.lastLoginDay != currentDay + 1)
             {
                 PlayerSave.Ins.loginStreak = 1;
             }

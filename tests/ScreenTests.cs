@@ -70,7 +70,7 @@ public class ScreenTests
         }));
         Shows("Canvas/Screens/WorldMapScene/btnArchievement/ExclamationMark");
         Tap("btnArchievement");
-        Assert.Equal(new[] { "Make 3 purchases", "Upgrade weapons 1 times", "Invite 20 friends" },
+        Assert.Equal(new[] { "Make 3 purchases", "Invite 20 friends", "Upgrade weapons 1 times" },
             Rows("ArchievementContainer", "Title").Select(l => l.Split('"')[1]));
         Transform skulls = Utils.FindDeepChild(Host.Find("ArchievementContainer").transform.GetChild(0), "YelloSkullContainer");
         Assert.Equal(2, skulls.Cast<Transform>().Count(skull => skull.gameObject.activeSelf));
@@ -78,8 +78,12 @@ public class ScreenTests
         Assert.Equal(3, skulls.Cast<Transform>().Count(skull => skull.gameObject.activeSelf));
         Assert.Equal(5000 + 2000, PlayerSave.Ins.dollar);
         Assert.Equal("Make 5 purchases", Rows("ArchievementContainer", "Title")[0].Split('"')[1]);
+        Utils.FindDeepChild(Host.Find("ArchievementContainer").transform.GetChild(1), "btnClaim").GetComponent<Button>().OnPointerClick(null);
+        Assert.Equal(5000 + 2000 + 4000, PlayerSave.Ins.dollar);
+        Assert.False(Utils.FindDeepChild(Host.Find("ArchievementContainer").transform.GetChild(1), "btnClaim").gameObject.activeSelf);
         Run("wait 0.2");
         Assert.Equal(2, PlayerSave.Load().listArchievement[2].claimedCount);
+        Assert.Equal(4, PlayerSave.Load().listArchievement[0].claimedCount);
     }
 
     [Fact]

@@ -93,4 +93,18 @@ public class WeaponShopTests
         Assert.NotNull(PlayerSave.Load().GetGunSave(Constants.ZCGun.AK47));
         Shows(Shop + "btnEquip/Label \"Equip\"");
     }
+
+    [Fact]
+    public void VideosWatchedBeforeARestartStillLeadToTheBuyNowGuns()
+    {
+        Start(save => { PlayerPrefs.SetInt("Gun1", 2); PlayerPrefs.SetInt("Gun2", 4); });
+        Tap("btnWeaponShop");
+        foreach (string gun in new[] { "AK47", "M4A1" })
+        {
+            Tap("BottomGunContent/" + gun);
+            Tap("btnUpgrade");
+            Tap("btnUpgrade");
+            Shows(Shop + "btnEquip/Label \"Equip\"");
+        }
+    }
 }
