@@ -64,7 +64,7 @@ public class GameUtils
     public bool IsArchievementCompleteAndNotClaimed(Configurator.ArchievementCfg cfg)
     {
         PlayerSave.ArchievementSave save = GetPlayerArchievement(cfg);
-        return save.claimedCount < 4 && save.process >= cfg.targets[save.claimedCount];
+        return !IsArchievementClaimed(cfg) && save.process >= cfg.targets[save.claimedCount];
     }
 
     public bool IsArchievementClaimed(Configurator.ArchievementCfg cfg)
