@@ -48,7 +48,7 @@ public class ArchievementScene : MonoBehaviour
         claimedArchievement.AddRange(doingClaimedArchievement);
 
         // The prefab is loaded once and reused for every row.
-        global::UnityEngine.Object archievementPrefab = ResourceLoader.Ins.Load<global::UnityEngine.Object>("UI/ArchievementItem", false);
+        UnityEngine.Object archievementPrefab = ResourceLoader.Ins.Load<UnityEngine.Object>("UI/ArchievementItem", false);
         foreach (Configurator.ArchievementCfg iCfg in claimedArchievement)
         {
             GameObject archievementGo = Instantiate(archievementPrefab) as GameObject;

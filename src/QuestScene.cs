@@ -62,7 +62,7 @@ public class QuestScene : MonoBehaviour
         for (int i = 0; i < claimedQuest.Count; i++)
         {
             QuestModel iQuestModel = claimedQuest[i];
-            GameObject item = Instantiate(ResourceLoader.Ins.Load<global::UnityEngine.Object>("UI/QuestItem", true)) as GameObject;
+            GameObject item = Instantiate(ResourceLoader.Ins.Load<UnityEngine.Object>("UI/QuestItem", true)) as GameObject;
             item.transform.SetParent(questContainer);
             item.transform.localPosition = Vector3.zero;
             item.transform.localScale = Vector3.one;
@@ -75,14 +75,14 @@ public class QuestScene : MonoBehaviour
             if (iQuestModel.rewardDollar > 0)
             {
                 txtAmount.SetText(iQuestModel.rewardDollar + "", true);
-                imgIcon.sprite = ResourceLoader.Ins.Load<global::UnityEngine.Sprite>("UI/XaiChung/" + Mapping.GetMoneySpriteName(Constants.MoneyType.Cash));
+                imgIcon.sprite = ResourceLoader.Ins.Load<Sprite>("UI/XaiChung/" + Mapping.GetMoneySpriteName(Constants.MoneyType.Cash));
             }
             else
             {
                 if (iQuestModel.rewardGold > 0)
                 {
                     txtAmount.SetText(iQuestModel.rewardGold + "", true);
-                    imgIcon.sprite = ResourceLoader.Ins.Load<global::UnityEngine.Sprite>("UI/XaiChung/" + Mapping.GetMoneySpriteName(Constants.MoneyType.Gold));
+                    imgIcon.sprite = ResourceLoader.Ins.Load<Sprite>("UI/XaiChung/" + Mapping.GetMoneySpriteName(Constants.MoneyType.Gold));
                 }
             }
             Button btnClaim = Utils.FindDeepChild(item.transform, "btnClaim").GetComponent<Button>();

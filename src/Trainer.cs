@@ -113,7 +113,7 @@ public class Trainer : MonoBehaviour
         // civilian.
         int biaType = UnityEngine.Random.Range(1, 5);
         int chooseLandmark = UnityEngine.Random.Range(0, listNubs.Count);
-        Bia bia = (Instantiate(ResourceLoader.Ins.Load<global::UnityEngine.Object>("Bia/bia" + biaType)) as GameObject).GetComponent<Bia>();
+        Bia bia = (Instantiate(ResourceLoader.Ins.Load<UnityEngine.Object>("Bia/bia" + biaType)) as GameObject).GetComponent<Bia>();
         Transform landMark = listNubs[chooseLandmark];
         bool isCillivian = false;
         if (biaType == 2)
