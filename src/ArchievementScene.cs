@@ -64,13 +64,13 @@ public class ArchievementScene : MonoBehaviour
         PlayerSave.ArchievementSave playerArchieve = GameUtils.Ins.GetPlayerArchievement(cfg);
         // One skull per tier reached, counting the tier being worked on. For example, claimedCount
         // 1 lights 2 skulls.
-        int complainringLevel = playerArchieve.claimedCount + 1;
+        int completingLevel = playerArchieve.claimedCount + 1;
 
         //Set Star 
         int index = 0;
         foreach (Transform skull in Utils.FindDeepChild(ar, "YelloSkullContainer").transform)
         {
-            if (index < complainringLevel)
+            if (index < completingLevel)
             {
                 ++index;
                 skull.gameObject.SetActive(true);

@@ -22,7 +22,7 @@ public class BtnEquip : MonoBehaviour
 
     public void SetBuy(long dollars)
     {
-        Show("Buy", Utils.ToCommaSeperate(dollars) + " $");
+        Show("Buy", Utils.ToCommaSeparate(dollars) + " $");
     }
 
     public void SetLock(int rank)
@@ -32,7 +32,7 @@ public class BtnEquip : MonoBehaviour
 
     public void SetBuyNow(int gold)
     {
-        Show("Buy now", Utils.ToCommaSeperate(gold) + " gold");
+        Show("Buy now", Utils.ToCommaSeparate(gold) + " gold");
     }
 
     public void SetEquip()
@@ -47,7 +47,7 @@ public class BtnEquip : MonoBehaviour
 
     public void SetUpgrade(long dollars)
     {
-        Show("Upgrade", Utils.ToCommaSeperate(dollars) + " $");
+        Show("Upgrade", Utils.ToCommaSeparate(dollars) + " $");
     }
 
     public void SetMax()

@@ -51,7 +51,7 @@ public class Configurator
         return guns.Find(g => g.gunName == gun);
     }
 
-    public BoostItemInfo GetBoosItem(Constants.BoostItem item)
+    public BoostItemInfo GetBoostItem(Constants.BoostItem item)
     {
         return boosts[item];
     }

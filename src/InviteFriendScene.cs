@@ -120,7 +120,7 @@ public class InviteFriendScene : MonoBehaviour
 
         bool claimedFinal = PlayerSave.Ins.claimedInviteFriendsCount >= listIFCfg.Count;
         // The next claimable milestone is reached once invitedFriendsCount meets its friendNum.
-        bool isReachCurentClaim = PlayerSave.Ins.invitedFriendsCount >= listIFCfg[claimIdx].friendNum;
+        bool isReachCurrentClaim = PlayerSave.Ins.invitedFriendsCount >= listIFCfg[claimIdx].friendNum;
 
         if (claimedFinal)
         {
@@ -129,7 +129,7 @@ public class InviteFriendScene : MonoBehaviour
             return;
         }
 
-        if (isReachCurentClaim)
+        if (isReachCurrentClaim)
         {
             btnClaim.interactable = true;
             btnClaim.onClick.RemoveAllListeners();

@@ -42,9 +42,9 @@ public class MissionInfoScene : MonoBehaviour
         Constants.ZCGun recommendGun = GetRecommendGun(map);
         Sprite weaponSprite = ResourceLoader.Ins.Load<Sprite>("UI/WeaponInShop/" + Mapping.GetGunSprite(recommendGun));
         recommendWeapon.sprite = weaponSprite;
-        rewardExp.SetText(Utils.ToCommaSeperate(map.reward.exp));
-        rewardDollar.SetText(Utils.ToCommaSeperate(map.reward.dollar));
-        rewardGold.SetText(Utils.ToCommaSeperate(map.reward.gold));
+        rewardExp.SetText(Utils.ToCommaSeparate(map.reward.exp));
+        rewardDollar.SetText(Utils.ToCommaSeparate(map.reward.dollar));
+        rewardGold.SetText(Utils.ToCommaSeparate(map.reward.gold));
         Sprite missionThumnailSprite = ResourceLoader.Ins.Load<Sprite>("UI/HinhChupMap/" + map.mapName, false);
         missionThumnail.sprite = missionThumnailSprite;
     }

@@ -19,7 +19,7 @@ public class StoreBoost : MonoBehaviour
 
     public void SetBoost(Constants.BoostItem boostNameEnum)
     {
-        BoostItemInfo bii = Configurator.Ins.GetBoosItem(boostNameEnum);
+        BoostItemInfo bii = Configurator.Ins.GetBoostItem(boostNameEnum);
         string boostSpriteName = Mapping.GetBoostSpriteName(boostNameEnum);
         icon.sprite = ResourceLoader.Ins.Load<Sprite>("UI/XaiChung/" + boostSpriteName);
         // An amount of -1 means unlimited, so the infinity icon replaces the number. The amount

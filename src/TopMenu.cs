@@ -21,8 +21,8 @@ public class TopMenu : MonoBehaviour
 
     public void UpdateView()
     {
-        dollar.SetText(Utils.ToCommaSeperate(PlayerSave.Ins.dollar));
-        gold.SetText(Utils.ToCommaSeperate(PlayerSave.Ins.gold));
+        dollar.SetText(Utils.ToCommaSeparate(PlayerSave.Ins.dollar));
+        gold.SetText(Utils.ToCommaSeparate(PlayerSave.Ins.gold));
         rank.SetText("Rank {0}", PlayerSave.Ins.GetRank() + "");
     }
 }

@@ -14,7 +14,7 @@ public class Trainer : MonoBehaviour
     private List<Transform> listNubs = new List<Transform>();
     private int dummyShoted = 0;
     private float elapsedTime;
-    private int remainTraingLife = 3;
+    private int remainTrainingLife = 3;
     /// <summary>
     /// Spawn interval in seconds, moving one step shorter every 10 s of play and holding at the
     /// last value of 0.8 s.
@@ -58,10 +58,10 @@ public class Trainer : MonoBehaviour
             // are free.
             if (!bia.IsHitted() && !bia.IsCivilian())
             {
-                --remainTraingLife;
+                --remainTrainingLife;
                 IngameHUD.Ins.OnPlayerGetHit();
-                IngameHUD.Ins.SetTrainingLife(remainTraingLife);
-                if (remainTraingLife == 0)
+                IngameHUD.Ins.SetTrainingLife(remainTrainingLife);
+                if (remainTrainingLife == 0)
                 {
                     MissionFailed();
                 }
@@ -115,23 +115,23 @@ public class Trainer : MonoBehaviour
         int chooseLandmark = UnityEngine.Random.Range(0, listNubs.Count);
         Bia bia = (Instantiate(ResourceLoader.Ins.Load<UnityEngine.Object>("Bia/bia" + biaType)) as GameObject).GetComponent<Bia>();
         Transform landMark = listNubs[chooseLandmark];
-        bool isCillivian = false;
+        bool isCivilian = false;
         if (biaType == 2)
         {
-            isCillivian = true;
+            isCivilian = true;
         }
         bia.SetParentNub(landMark);
         bia.transform.position = new Vector3(landMark.position.x, -6.64f, landMark.position.z);
         float showDuration = UnityEngine.Random.Range(3f, 5f);
-        bia.SetShow(1, showDuration, isCillivian);
+        bia.SetShow(1, showDuration, isCivilian);
         listNubs.Remove(landMark);
         // Adds up to ±10% jitter. For example, a 3 s base becomes 2.7–3.3 s.
-        float randomOffestPercent = UnityEngine.Random.Range(-0.1f, 0.1f);
+        float randomOffsetPercent = UnityEngine.Random.Range(-0.1f, 0.1f);
 
         int speedIndex = (int)(elapsedTime / 10);
         speedIndex = Mathf.Min(speedIndex,spawnSpeeds.Count - 1 );
-        Invoke("Spawn", spawnSpeeds[speedIndex] + spawnSpeeds[speedIndex] * randomOffestPercent);
-        if (isCillivian)
+        Invoke("Spawn", spawnSpeeds[speedIndex] + spawnSpeeds[speedIndex] * randomOffsetPercent);
+        if (isCivilian)
         {
             return;
         }

@@ -27,7 +27,7 @@ public static class Utils
         return Application.internetReachability != NetworkReachability.NotReachable;
     }
 
-    public static string ToCommaSeperate(long number)
+    public static string ToCommaSeparate(long number)
     {
         return number.ToString("N0", CultureInfo.InvariantCulture);
     }

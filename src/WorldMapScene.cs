@@ -90,16 +90,16 @@ public class WorldMapScene : MonoBehaviour
                 EventManager.fire(Constants.ZCEvent.OnQuickPlay.ToString(), levelList[0] + 1);
             }
         });
-        Transform desigerToolBox = Utils.FindDeepChild(transform, "DesignerToolBox");
-        Utils.FindDeepChild(desigerToolBox, "btnPlay").GetComponent<Button>().onClick.AddListener(() => {
-            string levelIdx = Utils.FindDeepChild(desigerToolBox, "LevelNum").GetComponent<Text>().text;
+        Transform designerToolBox = Utils.FindDeepChild(transform, "DesignerToolBox");
+        Utils.FindDeepChild(designerToolBox, "btnPlay").GetComponent<Button>().onClick.AddListener(() => {
+            string levelIdx = Utils.FindDeepChild(designerToolBox, "LevelNum").GetComponent<Text>().text;
             if (levelIdx != string.Empty)
             {
                 int level = int.Parse(levelIdx);
                 EventManager.fire(Constants.ZCEvent.OnChooseLevel.ToString(), level);
             }
         });
-        Utils.FindDeepChild(desigerToolBox, "btnResetData").GetComponent<Button>().onClick.AddListener(() =>
+        Utils.FindDeepChild(designerToolBox, "btnResetData").GetComponent<Button>().onClick.AddListener(() =>
         {
             PlayerSave.Ins.Reset();
             PlayerSave.Ins.Save();

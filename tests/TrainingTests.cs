@@ -40,7 +40,7 @@ public class TrainingTests
         Run("wait 1");
         Fire(Constants.ZCEvent.OnBiaGetHit, Targets().FirstOrDefault(b => b.IsCivilian()) ?? CivilianOf());
         Run("wait 3.5");
-        Shows("Canvas/TopMenu/Dollar \"" + Utils.ToCommaSeperate(5000 + hits * 100) + "\"");
+        Shows("Canvas/TopMenu/Dollar \"" + Utils.ToCommaSeparate(5000 + hits * 100) + "\"");
         Assert.Equal(5000 + hits * 100, PlayerSave.Load().dollar);
     }
 
