@@ -122,7 +122,7 @@ public class WeaponShopScene : MonoBehaviour
         selectedGunIdx = (int)gunIdx;
         listGunInShop[selectedGunIdx].SetSelected(true);
 
-        selectedGun = listGun[(int)gunIdx].gunName;
+        selectedGun = listGun[selectedGunIdx].gunName;
 
         OnClickGun(selectedGun);
         SoundPlayer.Ins.playSound(Constants.ZCSound.ChooseWeapon.ToString(), false);

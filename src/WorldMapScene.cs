@@ -32,7 +32,7 @@ public class WorldMapScene : MonoBehaviour
                 }      
                 // The bonus dialog opens automatically only when the streak continues. After a
                 // reset it is reachable only through btnDailyLogin.
-                DialogDailyBonus dailyLogin = DialogMan.Ins.CreateDialogDailyLogin();
+                DialogMan.Ins.CreateDialogDailyLogin();
             }
             else if (PlayerSave.Ins.lastLoginDay != currentDay + 1)
             {
@@ -71,13 +71,13 @@ public class WorldMapScene : MonoBehaviour
         });
         Button btnEvent = Utils.FindDeepChild(transform, "btnEvent").GetComponent<Button>();
         btnEvent.onClick.AddListener(() =>{
-            DialogFirstTimeCharge dialog = DialogMan.Ins.CreateDialogFirstTimeCharge();
+            DialogMan.Ins.CreateDialogFirstTimeCharge();
         });
         Utils.FindDeepChild(transform, "btnTest").GetComponent<Button>().onClick.AddListener(() => {
             EventManager.fire(Constants.ZCEvent.TestEvent.ToString());
         });
         Utils.FindDeepChild(transform, "btnDailyLogin").GetComponent<Button>().onClick.AddListener(() => {
-            DialogDailyBonus dailyLogin = DialogMan.Ins.CreateDialogDailyLogin();
+            DialogMan.Ins.CreateDialogDailyLogin();
         });
         Utils.FindDeepChild(transform, "btnQuickPlay").GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -109,7 +109,7 @@ public class WorldMapScene : MonoBehaviour
         // for a player who has never charged.
         if(!TutorialHandler.Ins.IsTutorialAvailable() && !Controller.Ins.showedFirstTimeChargePromotion && !PlayerSave.Ins.chargedFirstTime)
         {
-            DialogFirstTimeCharge dialog = DialogMan.Ins.CreateDialogFirstTimeCharge();
+            DialogMan.Ins.CreateDialogFirstTimeCharge();
             Controller.Ins.showedFirstTimeChargePromotion = true;
         }
         if(TutorialHandler.Ins.IsTutorialAvailable()){
