@@ -17,8 +17,9 @@ public class WorldMapScene : MonoBehaviour
         if (processDailyLogin)
         {
             processDailyLogin = false;
-            // This is yesterday's day-of-year. Line 35 stores today's, so a stored 99 on day 100
-            // continues the streak, 100 (same day) changes nothing, and any other value resets it.
+            // This is yesterday's day-of-year. The end of this block stores today's, so a stored 99
+            // on day 100 continues the streak, 100 (same day) changes nothing, and any other value
+            // resets it.
             int currentDay = Utils.GetCurrentDayOfYear()-1;
             if (PlayerSave.Ins.lastLoginDay == currentDay)
             {
