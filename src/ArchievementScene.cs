@@ -101,7 +101,7 @@ public class ArchievementScene : MonoBehaviour
         Button btnClaim = Utils.FindDeepChild(ar, "btnClaim").GetComponent<Button>();
 
         // After the fourth claim the button hides. The clamp above keeps the display on the last tier.
-        if (playerArchieve.claimedCount >= 4)
+        if (GameUtils.Ins.IsArchievementClaimed(cfg))
         {
             btnClaim.gameObject.SetActive(false);
             return;

@@ -60,7 +60,7 @@ public class GameUtils
         return saves[index];
     }
 
-    /// <summary>Four claims at most, one per tier, as the screen hides the button after the fourth.</summary>
+    /// <summary>Four claims at most, one per tier; the screen hides the claim button once IsArchievementClaimed holds.</summary>
     public bool IsArchievementCompleteAndNotClaimed(Configurator.ArchievementCfg cfg)
     {
         PlayerSave.ArchievementSave save = GetPlayerArchievement(cfg);
